@@ -1,0 +1,6 @@
+// The game's modes.
+public enum GameModes
+{
+	Campaign,
+	Survival
+}
