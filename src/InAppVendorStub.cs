@@ -51,7 +51,7 @@ public class InAppVendorStub : InAppVendor
 	
 	public void TestRefundProduct()
     {
-		Debug.Log("InAppVendorStub.TestPurchaseProduct()");
+		Debug.Log("InAppVendorStub.TestRefundProduct()");
 	}
 	
 	public void RequestProductData(string productID)
