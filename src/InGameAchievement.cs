@@ -420,7 +420,7 @@ public class InGameAchievement : MonoBehaviour
 				if(collected != null)
                 {
 					float collectedCount = collected.Count;
-					return 100.0f * Mathf.Min(1.0f, collectedCount / (float)countLimit);
+					return 100.0f * Mathf.Min(1.0f, collectedCount / countLimit);
 				}
 				return 0.0f;
 		}
